@@ -602,6 +602,7 @@ namespace FTP.NET
             this.miDisconnect.Enabled = false;
             this.miDisconnect.Index = 2;
             this.miDisconnect.Text = "关闭";
+            this.miDisconnect.Click += new System.EventHandler(this.miDisconnect_Click);
             // 
             // menuItem4
             // 
@@ -752,8 +753,12 @@ namespace FTP.NET
 					user = prop.txtUsername.Text;
 					password = prop.txtPassword.Text;
 					host = prop.txtHost.Text;
-					// Int32.Parse throws on a non-numeric port; nothing here catches it.
-					port = Int32.Parse(prop.txtPort.Text);
+					// A port that is not a number goes back to the dialog, like a failed connection.
+					if(!Int32.TryParse(prop.txtPort.Text, out port))
+					{
+						MessageBox.Show("The port must be a number", "Connection error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						continue;
+					}
 					// Cleared so ConnectToServer skips the Chdir and starts from the server's
 					// login directory.
 					remotePath = "";			
@@ -769,7 +774,7 @@ namespace FTP.NET
 			
 			// Whatever the connection outcome, the local pane is reset to the drive root and
 			// re-read.
-			lvLocal.Tag = "c:\\";
+			lvLocal.Tag = Path.GetPathRoot(Application.StartupPath);
 			UpdateLocalList();
 		}
 
@@ -987,9 +992,7 @@ namespace FTP.NET
 					else
 					{
 						item.dir = false;
-						// Int32.Parse limits sizes to about 2 GB; a larger size throws out of this
-						// method.
-						item.size = Int32.Parse(tempVal);
+						item.size = Int64.Parse(tempVal);
 					}
 
 					x = line.IndexOf(" ", x);
@@ -1035,7 +1038,7 @@ namespace FTP.NET
 						}
 
 						tempVal = (line.Substring(x, line.IndexOf(" ", x)-x)).Trim();						
-						item.size = Int32.Parse(tempVal);
+						item.size = Int64.Parse(tempVal);
 						
 						x = line.IndexOf(" ", x);
 						while(line.Substring(x,1)==" ")
@@ -1101,16 +1104,12 @@ namespace FTP.NET
 			FileSystemInfo[] diInfo = di.GetFileSystemInfos();
 			int numDirs = 0;
 
-			// "c:\" is treated as the top, so it gets no ".." entry.
-			if(path != "c:\\")
+			// A drive root has no parent, so it gets no ".." entry.
+			if(Path.GetDirectoryName(path) != null)
 			{
 				FTPItem prevDir = new FTPItem(host, port);
 				prevDir.name = "..";
-				// The parent of "c:\foo" is "c:", and the next lines turn it back into "c:\" so it
-				// names the drive root.
-				prevDir.localPath = path.Substring(0, path.LastIndexOf("\\"));
-				if(prevDir.localPath.Substring(prevDir.localPath.Length-1) == ":")
-					prevDir.localPath += "\\";
+				prevDir.localPath = Path.GetDirectoryName(path);
 				prevDir.dir = true;
 				updatedList.Add("..", prevDir);
 			}
@@ -1425,8 +1424,8 @@ namespace FTP.NET
 		{
 			localDirs = new Hashtable();
 			remoteDirs = new Hashtable();
-			populateLocalDirs("c:\\");
-			PopulateList("c:\\", lvLocal);
+			populateLocalDirs(Path.GetPathRoot(Application.StartupPath));
+			PopulateList(Path.GetPathRoot(Application.StartupPath), lvLocal);
 			port = 21;
 			// The thread limit persists per user in the registry, with a default of 3. A stored
 			// value outside the spinner's 1 to 10 range makes the Value setter throw.
@@ -1499,7 +1498,7 @@ namespace FTP.NET
 			{
 				listViewItem.SubItems.Add(item.remotePath);
 				// A download always lands in the folder the local pane is showing.
-				item.localPath = lvLocal.Tag + "\\" + item.name;		
+				item.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + item.name;		
 				// If the name would resolve outside that folder (for example a name holding
 				// "..\"), the item goes to the failure list instead of the queue.
 				if(!IsInsideFolder(lvLocal.Tag.ToString(), item.localPath))
@@ -1556,7 +1555,7 @@ namespace FTP.NET
 			if(direction == FTPDirection.Down)
 			{
 				string parentPath = dirPath;
-				dirPath = dirPath + "\\" + dirItem.name;
+				dirPath = dirPath + Path.DirectorySeparatorChar + dirItem.name;
 				if(!IsInsideFolder(parentPath, dirPath))
 				{
 					AddFailure(dirItem.name, dirItem.remotePath);
@@ -1634,7 +1633,7 @@ namespace FTP.NET
 	
 						if(direction == FTPDirection.Down)
 						{
-							ftpItem.localPath = dirPath + "\\" + ftpItem.name;
+							ftpItem.localPath = dirPath + Path.DirectorySeparatorChar + ftpItem.name;
 							// Each file is checked against its own target folder, like single
 							// downloads.
 							if(!IsInsideFolder(dirPath, ftpItem.localPath))
@@ -1729,9 +1728,9 @@ namespace FTP.NET
 				ftpItem = ftpItems[z];
 				if(ftpItem.dir)
 				{
-					// Folders dropped here are downloaded whatever their direction flag; only
-					// plain files are filtered by direction.
-					AddDirectoryToQueue(ftpItem, FTPDirection.Down, lvLocal.Tag.ToString());
+					// Folders, like files, are taken only when they come from the remote pane.
+					if(ftpItem.direction == FTPDirection.Down)
+						AddDirectoryToQueue(ftpItem, FTPDirection.Down, lvLocal.Tag.ToString());
 				}
 				else
 				{
@@ -1793,8 +1792,10 @@ namespace FTP.NET
 			ListView src = (ListView)cm.SourceControl;
 			src.LabelEdit = true;
 			ListViewItem i = src.Items.Add("New Directory", 0);
-			// Marks the placeholder row so AfterLabelEdit creates a directory instead of renaming.
+			// Marks the placeholder row so AfterLabelEdit creates a directory instead of renaming;
+			// AfterLabelEdit reads the mark from the focused row.
 			i.Tag = "FTPNET_CreateDir";
+			i.Focused = true;
 			i.BeginEdit();	
 		}
 		#endregion
@@ -1813,7 +1814,7 @@ namespace FTP.NET
 				{
 					try
 					{
-						Directory.CreateDirectory(lvLocal.Tag.ToString() + "\\" + e.Label);
+						Directory.CreateDirectory(lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label);
 					}
 					catch(Exception exc)
 					{
@@ -1837,7 +1838,7 @@ namespace FTP.NET
 					SortedList curList = (SortedList)localDirs[lvLocal.Tag.ToString()];
 					FTPItem ftpItem = new FTPItem(host, port);
 					ftpItem.name = e.Label;
-					ftpItem.localPath = lvLocal.Tag.ToString() + "\\" + e.Label;
+					ftpItem.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label;
 					ftpItem.dir = true;
 					curList.Add(e.Label, ftpItem);
 
@@ -1850,7 +1851,7 @@ namespace FTP.NET
 				FTPItem ftpItem = (FTPItem)curList[item.SubItems[0].Text];
 
 				ftpItem.name = e.Label;
-				ftpItem.localPath = lvLocal.Tag.ToString() + "\\" + e.Label;				
+				ftpItem.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label;				
 
 				// The cache entry is re-keyed before the move. If the move fails, the cache holds
 				// the new name until the next refresh.
@@ -1860,7 +1861,7 @@ namespace FTP.NET
 				try
 				{
 					// Directory.Move is used for both files and folders in this pane.
-					Directory.Move(lvLocal.Tag.ToString() + "\\" + item.SubItems[0].Text, lvLocal.Tag.ToString() + "\\" + e.Label);
+					Directory.Move(lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + item.SubItems[0].Text, lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label);
 				}
 				catch(Exception exc)
 				{
@@ -2182,6 +2183,12 @@ namespace FTP.NET
 			Connect();
 		}
 		#endregion
+		#region miDisconnect_Click
+		private void miDisconnect_Click(object sender, System.EventArgs e)
+		{
+			Disconnect();
+		}
+		#endregion
 		#region Panel Queue _Paint
 		private void pnlQueue_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
@@ -2275,6 +2282,7 @@ namespace FTP.NET
 					}
 					catch(Exception)
 					{
+						pathtxt = "";
 						if(MessageBox.Show(this, "Invalid directory. Please check your\ndirectory name and try again.", 
 							"Invalid directory", MessageBoxButtons.OKCancel, MessageBoxIcon.Error)==DialogResult.Cancel)
 							done = false;
@@ -2284,8 +2292,7 @@ namespace FTP.NET
 					done = false;
 			}
 
-			// On cancel with a typed path, pathtxt is still set, so the listing reloads for that
-			// text.
+			// pathtxt is left set only by a path the server accepted.
 			if(pathtxt != "")
 			{
 				remotePath = pathtxt;

@@ -45,8 +45,8 @@ namespace FTP.NET
 				form.UpdateRemoteList();
 				remoteNeedsRefresh = false;
 			}
-			// A transfer holds one of the maxThreads slots from here until a COMPLETE or retried
-			// ERROR status releases it.
+			// A transfer holds one of the maxThreads slots from here until a COMPLETE or ERROR
+			// status releases it.
 			while (queuedItems.Count > 0 && totalThreads < maxThreads)
 			{
 				try
@@ -104,6 +104,12 @@ namespace FTP.NET
 					}
 					break;
 				case FTPStatus.ERROR:
+					totalThreads--;
+					transferringItems.Remove(item);
+					if (item.direction == FTPDirection.Down)
+						form.RemoveProgressBar(item.remotePath);
+					else
+						form.RemoveProgressBar(item.localPath);
 					// An item with five or more retries is reported as a failure instead of going
 					// back into the queue.
 					if (item.Retries >= 5)
@@ -115,12 +121,6 @@ namespace FTP.NET
 					}
 					else
 					{
-						totalThreads--;
-						transferringItems.Remove(item);
-						if (item.direction == FTPDirection.Down)
-							form.RemoveProgressBar(item.remotePath);
-						else
-							form.RemoveProgressBar(item.localPath);
 						// A retried item goes to the back of the queue and starts on the next
 						// CheckQueue call.
 						queuedItems.Add(item);
