@@ -72,13 +72,28 @@ namespace Tests
 		/// <summary>Clicks the button of a message box or dialog that shows this text.</summary>
 		public static void Click(Form f, string button)
 		{
-			foreach (Control c in f.Controls)
-				if (c is Button && c.Text == button)
-				{
-					((Button)c).PerformClick();
-					return;
-				}
-			throw new Exception("no button " + button + " on " + Text(f));
+			((Button)Find(f, c => c is Button && c.Text == button)).PerformClick();
+		}
+
+		/// <summary>Answers a file dialog: types the path as the file name and clicks Open or Save.</summary>
+		public static Action<Form> Pick(string path, string button = "Open")
+		{
+			return f =>
+			{
+				Find(f, c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+				Click(f, button);
+			};
+		}
+
+		public static Control Find(Control parent, Func<Control, bool> match)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				Control found = match(c) ? c : Find(c, match);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		/// <summary>

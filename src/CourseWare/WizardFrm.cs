@@ -8,12 +8,10 @@ namespace CourseWare
 	using ZipCourse;
 	using CourseWare.Struct;
 	using CourseWare.Control;
-	using CourseWare.Component;
 	using CourseWare.Control.DirectX.Capture;
 	using CourseWare.Control.DirectX.Capture.DShowNET;
     using System.Management;
 	using System.Text.RegularExpressions;
-	using CourseWare.Core;
 
 
 	/// <summary>
@@ -1121,7 +1119,7 @@ namespace CourseWare
 					CourseWare.Struct.CourseManagement courseManagement=new CourseManagement(courseDirectory);
 					courseManagement.CreateNewCourse(saveDialog.SelectedPath,courseName);
 					//因为新建课程时，同时课程的index标题名称出现同名，保持与文件夹同名
-					CourseWare.Struct.ImsmanifestXmlClass imsmanifestXml=new ImsmanifestXmlClass(courseDirectory+"\\imsmanifest.xml");
+					CourseWare.Struct.ImsmanifestXmlClass imsmanifestXml=new ImsmanifestXmlClass(courseDirectory+System.IO.Path.DirectorySeparatorChar+"imsmanifest.xml");
 					string xPath="//def:organizations/child::def:organization/child::def:title";
 					imsmanifestXml.ChangeNodeInnerText(xPath,courseName);
 

@@ -546,7 +546,7 @@ namespace CourseWare.OfficeProcess
                     break;
                 case "Italic": oWordApplic.Selection.Font.Italic = 1;
                     break;
-                case "Underlined": oWordApplic.Selection.Font.Subscript = 0;
+                case "Underlined": oWordApplic.Selection.Font.Underline = Word.WdUnderline.wdUnderlineSingle;
                     break;
 
             }
@@ -556,7 +556,7 @@ namespace CourseWare.OfficeProcess
         {
             oWordApplic.Selection.Font.Bold = 0;
             oWordApplic.Selection.Font.Italic = 0;
-            oWordApplic.Selection.Font.Subscript = 0;
+            oWordApplic.Selection.Font.Underline = Word.WdUnderline.wdUnderlineNone;
         }
         public void SetFontName(string strType)
         {
@@ -653,12 +653,11 @@ namespace CourseWare.OfficeProcess
         }
         public void GoToNextParagraph(ref Word.Paragraph para, ref object count)
         {
-            // Next returns the paragraph rather than moving para, and the result is not kept here.
-            para.Next(ref count);
+            para = para.Next(ref count);
         }
         public void GoToPreviousParagraph(ref Word.Paragraph para, ref object count)
         {
-            para.Previous(ref count);
+            para = para.Previous(ref count);
         }
 
         public void GoToTheTable(int ntable)
@@ -666,9 +665,9 @@ namespace CourseWare.OfficeProcess
             Object oMissing = Missing.Value;
             object unitType = Word.WdUnits.wdTable;
 
-            // This always goes to the first table of the document.
+            // wdGoToFirst has the value of wdGoToAbsolute, so nbr counts tables from the start.
             object direction = Word.WdGoToDirection.wdGoToFirst;
-            Object nbr = 1;
+            Object nbr = ntable;
             oWordApplic.Selection.GoTo(ref unitType, ref direction, ref nbr, ref oMissing);
         }
         public void GoToRightCell()
@@ -818,7 +817,7 @@ namespace CourseWare.OfficeProcess
                 n += 1;
                 ExecuteFind(find);
             }
-            MessageBox.Show(String.Format("lorem found {0} times.", n), "FindInLoopAndFormat");
+            MessageBox.Show(String.Format("{0} found {1} times.", strFindText, n), "FindInLoopAndFormat");
         }
         #endregion
     }

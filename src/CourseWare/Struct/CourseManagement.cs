@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using CourseWare.Library;
 using System.Windows.Forms;
 using System.IO;
-using CourseWare.Struct.CourseStruct;
-using CourseWare.IMS;
 using ICSharpCode.SharpZipLib.Zip;
 using PackageCourseWare;
 
@@ -62,12 +60,12 @@ namespace CourseWare.Struct {
 				return false;
 			} else {
 				//复制子目录到新的目录下
-				string[] subDirs = fp.GetFilesFromDirectory(Application.StartupPath + @"\ManifestFiles");
+				string[] subDirs = fp.GetFilesFromDirectory(Application.StartupPath + Path.DirectorySeparatorChar + "ManifestFiles");
 				bool bCopyError = false;
 				foreach (string subDir in subDirs) {
-					// LastIndexOf keeps the backslash, so "...\ManifestFiles\common" becomes
+					// LastIndexOf keeps the separator, so "...\ManifestFiles\common" becomes
 					// courseDirectory + "\common".
-					string destDir = courseDirectory + subDir.Substring(subDir.LastIndexOf(@"\"));
+					string destDir = courseDirectory + subDir.Substring(subDir.LastIndexOf(Path.DirectorySeparatorChar));
 					if (!fp.Copy(subDir, destDir)) {
 						bCopyError = true;
 						break;
@@ -79,9 +77,9 @@ namespace CourseWare.Struct {
 					return false;
 				}
 				//开始拷贝htm到新目录
-				string[] htmFiles = Directory.GetFiles(Application.StartupPath + @"\HtmFiles");
+				string[] htmFiles = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "HtmFiles");
 				foreach (string htmFile in htmFiles) {
-					string destFile = courseDirectory + htmFile.Substring(htmFile.LastIndexOf(@"\"));
+					string destFile = courseDirectory + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
 					try {
 						// Overwrite is allowed, so creating a course in an existing folder
 						// replaces template files of the same name.
@@ -94,13 +92,13 @@ namespace CourseWare.Struct {
 					}
 				}
 				//开始拷贝资源文件目录下的htm到新课件目录
-				htmFiles = Directory.GetFiles(Application.StartupPath + @"\HtmFiles\layout_source");
-				string destDirPath1 = courseDirectory + @"\layout_source";
+				htmFiles = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "HtmFiles" + Path.DirectorySeparatorChar + "layout_source");
+				string destDirPath1 = courseDirectory + Path.DirectorySeparatorChar + "layout_source";
 				if (!Directory.Exists(destDirPath1)) {
 					Directory.CreateDirectory(destDirPath1);
 				}
 				foreach (string htmFile in htmFiles) {
-					string destFile = destDirPath1 + htmFile.Substring(htmFile.LastIndexOf(@"\"));
+					string destFile = destDirPath1 + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
 					try {
 						File.Copy(htmFile, destFile, true);
 					} catch (Exception ex) {
@@ -110,7 +108,7 @@ namespace CourseWare.Struct {
 				}
 
 				//开始拷贝资源文件目录下的子目录到新课件目录
-				htmFiles = Directory.GetFiles(Application.StartupPath + @"\HtmFiles\layout_source\treeimg");
+				htmFiles = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "HtmFiles" + Path.DirectorySeparatorChar + "layout_source" + Path.DirectorySeparatorChar + "treeimg");
 				// Builds courseDirectory\layout_source\treeimg with the platform separator.
 				object[] objParam3 = { courseDirectory, System.IO.Path.DirectorySeparatorChar, "layout_source", System.IO.Path.DirectorySeparatorChar, "treeimg" };
 				string destDirPath3 = string.Concat(objParam3);
@@ -118,7 +116,7 @@ namespace CourseWare.Struct {
 					Directory.CreateDirectory(destDirPath3);
 				}
 				foreach (string htmFile in htmFiles) {
-					string destFile = destDirPath3 + htmFile.Substring(htmFile.LastIndexOf(@"\"));
+					string destFile = destDirPath3 + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
 					try {
 						File.Copy(htmFile, destFile, true);
 					} catch (Exception ex) {
@@ -168,7 +166,7 @@ namespace CourseWare.Struct {
 						// index1.htm to index5.htm at the template root are copied and then
 						// deleted, so the new course ends up without them; the same names in
 						// subfolders are kept.
-						if (FilesList[i].Equals("\\index1.htm") || FilesList[i].Equals("\\index2.htm") || FilesList[i].Equals("\\index3.htm") || FilesList[i].Equals("\\index4.htm") || FilesList[i].Equals("\\index5.htm"))
+						if (FilesList[i].Equals(Path.DirectorySeparatorChar + "index1.htm") || FilesList[i].Equals(Path.DirectorySeparatorChar + "index2.htm") || FilesList[i].Equals(Path.DirectorySeparatorChar + "index3.htm") || FilesList[i].Equals(Path.DirectorySeparatorChar + "index4.htm") || FilesList[i].Equals(Path.DirectorySeparatorChar + "index5.htm"))
 							File.Delete(destFile);
 					}
 				}
