@@ -324,8 +324,12 @@ namespace Tests
 					Ui.Get<NumericUpDown>(form, "nudThreads").Value = 3;
 					Ui.Call(form, "lvRemote_DragDrop", Pane(form, "lvRemote"), Drag(form, "lvLocal", FTPDirection.Up, "l0.txt", "l1.txt", "l2.txt", "l3.txt"));
 					DoubleClick(form, "lvRemote", "r.txt");
+					// A retried item is out of both lists for a moment, so the queue alone does not
+					// tell when this batch is over.
+					ListView failures = Ui.Get<ListView>(form, "lvFailures");
+					Ui.PumpUntil(() => failures.Items.Count == 4 && File.Exists(Path.Combine(local, "r.txt")));
 					WaitForQueue(form);
-					Assert.Equal(4, Ui.Get<ListView>(form, "lvFailures").Items.Count);
+					Assert.Equal(4, failures.Items.Count);
 					Assert.Equal("r", File.ReadAllText(Path.Combine(local, "r.txt")));
 					foreach (Control slot in Ui.Get<Panel>(form, "pnlTransferringItems").Controls)
 						Assert.Equal("", slot.Tag);

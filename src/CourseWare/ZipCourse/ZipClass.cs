@@ -60,11 +60,6 @@ namespace ZipCourse
 			}
 			return files;
 		}
-
-		public override string ToString()
-		{
-			return path;
-		}
 	}
 
 	/// <summary>
