@@ -90,16 +90,27 @@ namespace Tests
 			return d.Seen;
 		}
 
-		/// <summary>Types a label into the pane's open label editor and ends the edit.</summary>
-		static void Type(FTPNET form, string pane, string label)
+		/// <summary>
+		/// Types a label into the pane's open label editor and ends the edit (a null label presses
+		/// Escape); returns the texts of the dialogs, as many as the answers given.
+		/// </summary>
+		static List<string> Type(FTPNET form, string pane, string label, params Action<Form>[] answers)
 		{
 			TextBox box = Ui.Get<TextBox>(Ui.Get<Control>(Pane(form, pane), "item_control"), "edit_text_box");
-			box.Text = label;
-			using (Ui.Dialogs d = new Ui.Dialogs())
+			box.Text = label ?? "";
+			using (Ui.Dialogs d = new Ui.Dialogs(answers))
 			{
-				Ui.Call(box, "OnEditingFinished", EventArgs.Empty);
-				Assert.Empty(d.Seen);
+				Ui.Call(box, label == null ? "OnEditingCancelled" : "OnEditingFinished", EventArgs.Empty);
+				Assert.Equal(answers.Length, d.Seen.Count);
+				return d.Seen;
 			}
+		}
+
+		static void ChangeRemoteDir(FTPNET form, string path)
+		{
+			using (new Ui.Dialogs(f => { ((FTPDirProps)f).txtPath.Text = path; ((FTPDirProps)f).OK.PerformClick(); }))
+				Ui.Call(form, "ChangeRemoteDir");
+			Ui.Pump(500);
 		}
 
 		static void Select(FTPNET form, string pane, string name)
@@ -158,7 +169,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ChangeRemoteDir_TakesAValidPathAndKeepsThePaneAfterAnInvalidOne()
+		public void ChangeRemoteDir_ListsTheFolderTheServerIsIn_AndKeepsThePaneAfterAnInvalidOne()
 		{
 			using (FtpServer server = new FtpServer())
 			{
@@ -173,10 +184,14 @@ namespace Tests
 					Assert.Equal(2, d.Seen.Count);
 					Assert.Equal("/", Pane(form, "lvRemote").Tag);
 
-					using (new Ui.Dialogs(f => { ((FTPDirProps)f).txtPath.Text = "pub/sub/"; ((FTPDirProps)f).OK.PerformClick(); }))
-						Ui.Call(form, "ChangeRemoteDir");
+					ChangeRemoteDir(form, "pub/sub/");
 					Ui.PumpUntil(() => Names(Pane(form, "lvRemote")).Length == 2);
 					Assert.Equal(new[] { "..", "s.txt" }, Names(Pane(form, "lvRemote")));
+					ChangeRemoteDir(form, "..");
+					Assert.Equal("/pub", Pane(form, "lvRemote").Tag);
+					ChangeRemoteDir(form, "/");
+					Assert.Equal("/", Pane(form, "lvRemote").Tag);
+					Assert.Equal(new[] { "pub" }, Names(Pane(form, "lvRemote")));
 				}
 			}
 		}
@@ -392,6 +407,53 @@ namespace Tests
 					List<string> seen = Menu(form, "lvRemote", "miDeleteFile", f => Ui.Click(f, "Yes"), f => Ui.Click(f, "OK"));
 					Assert.Equal("The directory is not empty. Could not delete.", seen[1]);
 					Assert.True(File.Exists(Path.Combine(server.Root, "full", "f.txt")));
+				}
+			}
+		}
+
+		[Fact]
+		public void FileManagement_EscapeChangesNothing_AndExistingNamesKeepOneUsableRow()
+		{
+			using (FtpServer server = new FtpServer())
+			{
+				server.File("a.txt", "a");
+				server.File("pub/b.txt", "b");
+				string local = Temp.Folder();
+				Directory.CreateDirectory(Path.Combine(local, "d"));
+				Directory.CreateDirectory(Path.Combine(local, "e"));
+				using (FTPNET form = Open(server, local))
+				{
+					foreach (string pane in new[] { "lvRemote", "lvLocal" })
+					{
+						string[] before = Names(Pane(form, pane));
+						Menu(form, pane, "miCreateDir");
+						Type(form, pane, null);
+						Select(form, pane, before[before.Length - 1]);
+						Menu(form, pane, "miRenameFile");
+						Type(form, pane, null);
+						Assert.Equal(before, Names(Pane(form, pane)));
+					}
+					Assert.Equal(2, Directory.GetFileSystemEntries(server.Root).Length);
+					Assert.Equal(2, Directory.GetFileSystemEntries(local).Length);
+
+					Menu(form, "lvLocal", "miCreateDir");
+					Type(form, "lvLocal", "d");
+					Assert.Equal(new[] { "..", "d", "e" }, Names(Pane(form, "lvLocal")));
+					Select(form, "lvLocal", "d");
+					Menu(form, "lvLocal", "miRenameFile");
+					Assert.Equal("A directory with that name already exists.", Type(form, "lvLocal", "e", f => Ui.Click(f, "OK"))[0]);
+					DoubleClick(form, "lvLocal", "d");
+					Assert.Equal(Path.Combine(local, "d"), Pane(form, "lvLocal").Tag);
+					DoubleClick(form, "lvLocal", "..");
+					DoubleClick(form, "lvLocal", "e");
+					Assert.Equal(Path.Combine(local, "e"), Pane(form, "lvLocal").Tag);
+
+					server.File("c.txt", "c");
+					Menu(form, "lvRemote", "miRefresh");
+					Select(form, "lvRemote", "a.txt");
+					Menu(form, "lvRemote", "miRenameFile");
+					Type(form, "lvRemote", "c.txt");
+					Assert.Equal(new[] { "pub", "c.txt" }, Names(Pane(form, "lvRemote")));
 				}
 			}
 		}

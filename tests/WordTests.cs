@@ -94,7 +94,7 @@ namespace Tests
 
 			word.GoToTheTable(2);
 			object[] goTo = (object[])typeof(Word.Selection).GetField("goTo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(word.Application.Selection);
-			Assert.Equal(new object[] { Word.WdUnits.wdTable, Word.WdGoToDirection.wdGoToFirst, 2 }, new object[] { goTo[0], goTo[1], goTo[2] });
+			Assert.Equal(new object[] { Word.WdGoToItem.wdGoToTable, Word.WdGoToDirection.wdGoToFirst, 2 }, new object[] { goTo[0], goTo[1], goTo[2] });
 		}
 	}
 }

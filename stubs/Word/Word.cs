@@ -20,7 +20,9 @@ namespace Microsoft.Office.Interop.Word
 
 	public enum WdBreakType { wdPageBreak = 7 }
 
-	public enum WdUnits { wdLine = 5, wdStory = 6, wdCell = 12, wdTable = 15 }
+	public enum WdUnits { wdLine = 5, wdStory = 6, wdCell = 12 }
+
+	public enum WdGoToItem { wdGoToTable = 2 }
 
 	public enum WdGoToDirection { wdGoToFirst = 1 }
 

@@ -663,7 +663,7 @@ namespace CourseWare.OfficeProcess
         public void GoToTheTable(int ntable)
         {
             Object oMissing = Missing.Value;
-            object unitType = Word.WdUnits.wdTable;
+            object unitType = Word.WdGoToItem.wdGoToTable;
 
             // wdGoToFirst has the value of wdGoToAbsolute, so nbr counts tables from the start.
             object direction = Word.WdGoToDirection.wdGoToFirst;

@@ -1808,6 +1808,15 @@ namespace FTP.NET
 			// afterwards.
 			e.CancelEdit = true;			
 
+			// Escape gives no label: nothing is created or renamed, and a new folder's placeholder
+			// row goes away.
+			if(e.Label == null)
+			{
+				if(item.Tag != null)
+					item.Remove();
+				return;
+			}
+
 			if(lvLocal.FocusedItem.Tag != null)
 			{
 				if(lvLocal.FocusedItem.Tag.ToString() == "FTPNET_CreateDir")
@@ -1840,7 +1849,7 @@ namespace FTP.NET
 					ftpItem.name = e.Label;
 					ftpItem.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label;
 					ftpItem.dir = true;
-					curList.Add(e.Label, ftpItem);
+					curList[e.Label] = ftpItem;
 
 					UpdateLocalList();
 				}
@@ -1849,14 +1858,6 @@ namespace FTP.NET
 			{
 				SortedList curList = (SortedList)localDirs[lvLocal.Tag.ToString()];
 				FTPItem ftpItem = (FTPItem)curList[item.SubItems[0].Text];
-
-				ftpItem.name = e.Label;
-				ftpItem.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label;				
-
-				// The cache entry is re-keyed before the move. If the move fails, the cache holds
-				// the new name until the next refresh.
-				curList.Remove(item.SubItems[0].Text);
-				curList.Add(e.Label, ftpItem);
 
 				try
 				{
@@ -1878,6 +1879,12 @@ namespace FTP.NET
 					return;
 				}
 
+				// The cache entry is re-keyed only once the move succeeded.
+				ftpItem.name = e.Label;
+				ftpItem.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + e.Label;				
+				curList.Remove(item.SubItems[0].Text);
+				curList.Add(e.Label, ftpItem);
+
 				UpdateLocalList();
 			}
 		}
@@ -1888,6 +1895,15 @@ namespace FTP.NET
 			ListViewItem item = lvRemote.Items[e.Item];
 			e.CancelEdit = true;
 			lvRemote.LabelEdit = false;
+
+			// Escape gives no label: nothing is created or renamed, and a new folder's placeholder
+			// row goes away.
+			if(e.Label == null)
+			{
+				if(item.Tag != null)
+					item.Remove();
+				return;
+			}
 
 			if(lvRemote.FocusedItem.Tag != null)
 			{
@@ -1952,7 +1968,7 @@ namespace FTP.NET
 				ftpItem.remotePath = lvRemote.Tag.ToString() + "/" + e.Label;
 			
 				curList.Remove(item.SubItems[0].Text);
-				curList.Add(e.Label, ftpItem);
+				curList[e.Label] = ftpItem;
 				
 				UpdateRemoteList();
 			}
@@ -2278,6 +2294,8 @@ namespace FTP.NET
 						}
 						
 						ftp.Chdir(pathtxt);
+						// The pane lists the folder the server reports, e.g. "/" for "/" or "/pub/..".
+						pathtxt = ftp.Pwd();
 						done = false;
 					}
 					catch(Exception)
