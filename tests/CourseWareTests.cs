@@ -455,6 +455,17 @@ namespace Tests
 				string tree = File.ReadAllText(Path.Combine(course, "tree.htm"));
 				Assert.Contains("<a href=\"one.htm?video=a.wmv&amp;start=3\" target=\"content\">one</a>", tree);
 				Assert.Contains("<img src=\"layout_source/treeimg/folder.gif\"> folder<ul>", tree);
+
+				// A target that can't be written is reported, and the program goes on.
+				string folder = Path.Combine(Temp.Folder(), "folder.zip");
+				Directory.CreateDirectory(folder);
+				Ui.Dialogs d = new Ui.Dialogs(Ui.Pick(folder, "Save"), f => Ui.Click(f, "OK"), f => Ui.Click(f, "OK"));
+				using (d)
+				{
+					Ui.Call(form, "zipCourseBtn_Click", null, EventArgs.Empty);
+					Ui.PumpUntil(() => d.Seen.Count == 3);
+				}
+				Assert.Contains(d.Seen, t => t.StartsWith("打包时遇到以下错误:"));
 			}
 		}
 

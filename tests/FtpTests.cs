@@ -141,6 +141,13 @@ namespace Tests
 				Assert.Equal("The port must be a number", d.Seen[3]);
 				Ui.PumpUntil(() => Pane(form, "lvRemote").Items.Count > 0);
 				Assert.Equal(new[] { "a.txt" }, Names(Pane(form, "lvRemote")));
+
+				// Connecting again closes the connection that was open.
+				FTPItem old = Ui.Get<FTPItem>(form, "ftp");
+				using (new Ui.Dialogs(Login(server.Port, "pass")))
+					Ui.Call(form, "Connect");
+				Assert.Null(Ui.Get<object>(old, "control"));
+				Assert.NotSame(old, Ui.Get<FTPItem>(form, "ftp"));
 			}
 		}
 
@@ -211,6 +218,17 @@ namespace Tests
 					Menu(form, "lvLocal", "miRefresh");
 					Assert.Equal("3221225472", Pane(form, "lvRemote").Items[0].SubItems[1].Text);
 					Assert.Equal(new[] { "..", "l.txt" }, Names(Pane(form, "lvLocal")));
+
+					// A folder that can no longer be listed keeps its rows, and they still open.
+					server.File("pub/p.txt", "p");
+					Menu(form, "lvRemote", "miRefresh");
+					DoubleClick(form, "lvRemote", "pub");
+					Ui.PumpUntil(() => Pane(form, "lvRemote").Tag.ToString() == "/pub");
+					Directory.Delete(Path.Combine(server.Root, "pub"), true);
+					Assert.Equal("Error while trying to read directory 'pub'.", Menu(form, "lvRemote", "miRefresh", f => Ui.Click(f, "OK"))[0]);
+					Assert.Equal(new[] { "..", "p.txt" }, Names(Pane(form, "lvRemote")));
+					DoubleClick(form, "lvRemote", "..");
+					Ui.PumpUntil(() => Pane(form, "lvRemote").Tag.ToString() == "/");
 				}
 			}
 		}
@@ -244,6 +262,14 @@ namespace Tests
 			{
 				server.File("a.txt", "a");
 				FTPNET form = Open(server, Temp.Folder());
+				// The menu disconnects a connection that the server has closed already.
+				using (FtpServer gone = new FtpServer())
+				{
+					gone.File("g.txt", "g");
+					using (new Ui.Dialogs(Login(gone.Port, "pass")))
+						Ui.Call(form, "Connect");
+					Ui.Pump(500);
+				}
 				Ui.Get<MenuItem>(form, "miDisconnect").PerformClick();
 				Assert.Null(Ui.Get<FTPItem>(form, "ftp"));
 				Assert.Empty(Pane(form, "lvRemote").Items);
@@ -278,6 +304,17 @@ namespace Tests
 					Assert.Equal("local b", File.ReadAllText(Path.Combine(server.Root, "b.txt")));
 					Assert.Contains("a.txt", Names(Pane(form, "lvLocal")));
 					Assert.Contains("b.txt", Names(Pane(form, "lvRemote")));
+
+					// The local pane starts at the drive root, and a download is queued for it there
+					// too; it is taken off the queue again before it starts.
+					server.File("r.txt", "r");
+					Menu(form, "lvRemote", "miRefresh");
+					Pane(form, "lvLocal").Tag = Path.GetPathRoot(local);
+					DoubleClick(form, "lvRemote", "r.txt");
+					Assert.Empty(Ui.Get<ListView>(form, "lvFailures").Items);
+					FTPQueue queue = Ui.Get<FTPQueue>(form, "queue");
+					Assert.Equal(Path.Combine(Path.GetPathRoot(local), "r.txt"), ((FTPItem)queue.queuedItems[0]).localPath);
+					queue.KillAll();
 				}
 			}
 		}

@@ -22,6 +22,11 @@ namespace Tests
 			string file = Path.Combine(Temp.Folder(), "out.doc");
 			Assert.True(new WordProcess().InsertTextBySelection("a$b$c", file));
 			Assert.Equal(new[] { "今天是：" + DateTime.Now.ToString("yyyy-MM-dd"), "a", "b", "c" }, File.ReadAllLines(file));
+
+			// The rule after the ninth segment follows its text, and the tenth comes after it.
+			Assert.True(new WordProcess().InsertTextBySelection("1$2$3$4$5$6$7$8$9$10", file));
+			string[] lines = File.ReadAllLines(file);
+			Assert.Equal(new[] { "8", "9" + string.Concat(System.Linq.Enumerable.Repeat("━━━━", 6)), "10" }, new[] { lines[8], lines[9], lines[10] });
 		}
 
 		[Fact]

@@ -1126,6 +1126,7 @@ namespace CourseWare
 					wizard1.NextEnabled=true;
 				}
 			}
+			setName.Dispose();
 			// This runs even when either dialog is cancelled, so the box keeps showing the
 			// previous course folder.
 			courseSavePathLab.Text=courseDirectory;
@@ -1663,7 +1664,9 @@ namespace CourseWare
 			// The preview window detached at the start is put back only here, after every list is
 			// rebuilt, and the checkbox reflects whether a preview was attached. Keep this restore
 			// last if steps are added.
+			mnuPreview.CheckStateChanged -= new System.EventHandler(mnuPreview_Click);
 			mnuPreview.Checked = (preview != null);
+			mnuPreview.CheckStateChanged += new System.EventHandler(mnuPreview_Click);
 			mnuPreview.Enabled = (capture != null);
 
 			if (capture != null) capture.PreviewWindow = preview;
@@ -1785,14 +1788,22 @@ namespace CourseWare
 		}
         private void ZipCourse()
         {
-            //zip 之前要先生成一个课程的html课程页面出来
-            CourseWare.Struct.CourseManagement courseManagement = new CourseManagement(courseDirectory);
-            courseManagement.CreateCourseHtm();
+            try
+            {
+                //zip 之前要先生成一个课程的html课程页面出来
+                CourseWare.Struct.CourseManagement courseManagement = new CourseManagement(courseDirectory);
+                courseManagement.CreateCourseHtm();
 
-            // The two flags are passed to ZipClass.Zip as they stand. Their meaning is defined in
-            // ZipClass.
-            ZipClass zip = new ZipClass(courseDirectory, zipFile);
-            zip.Zip(true, false);
+                // The two flags are passed to ZipClass.Zip as they stand. Their meaning is defined in
+                // ZipClass.
+                ZipClass zip = new ZipClass(courseDirectory, zipFile);
+                zip.Zip(true, false);
+            }
+            catch (Exception ex)
+            {
+                // A failure on this thread is shown to the user instead of ending the program.
+                System.Windows.Forms.MessageBox.Show("打包时遇到以下错误:\n" + ex.Message, "系统消息", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
         }
         private void ShowProgress()
         {

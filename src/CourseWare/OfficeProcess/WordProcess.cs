@@ -48,7 +48,9 @@ namespace CourseWare.OfficeProcess
             // first, then the application; both fields end up null.
             Object oMissing = Missing.Value;
 
-            ((Word._Application)oWordApplic.Application).Quit(ref oMissing, ref oMissing, ref oMissing);
+            // A second Quit finds the application released already and leaves it at that.
+            if (oWordApplic != null)
+                ((Word._Application)oWordApplic.Application).Quit(ref oMissing, ref oMissing, ref oMissing);
 
 
             if (oDoc != null)
@@ -131,7 +133,7 @@ namespace CourseWare.OfficeProcess
             catch
             {
                 // After any failure Quit releases the application. Every later call on this
-                // instance then fails because oWordApplic is null.
+                // instance but Quit then fails because oWordApplic is null.
                 Quit();
             }
             return blnOpen;
@@ -409,11 +411,14 @@ namespace CourseWare.OfficeProcess
                             this.SetFontName(fontname);
                             i++;
                             // After every ninth segment, six copies of the rule string are typed
-                            // at the selection. With 20 segments this happens after the 9th and
-                            // 18th, and i is reset each time.
+                            // at the end of that segment, and the paragraph is selected again for
+                            // the next one. With 20 segments this happens after the 9th and 18th,
+                            // and i is reset each time.
                             if (i == 9)
                             {
+                                this.GoToTheEnd();
                                 this.InsertText("━━━━", 6);
+                                paragraph.Range.Select();
                                 i = 0;
                             }
                         }

@@ -759,6 +759,10 @@ namespace FTP.NET
 						MessageBox.Show("The port must be a number", "Connection error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						continue;
 					}
+					// A connection already open is closed, and its queue's transfers stopped,
+					// before the new one replaces them.
+					if(ftp != null)
+						Disconnect();
 					// Cleared so ConnectToServer skips the Chdir and starts from the server's
 					// login directory.
 					remotePath = "";			
@@ -1433,6 +1437,7 @@ namespace FTP.NET
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(sKey);
 
 			nudThreads.Value = (int)key.GetValue("MaxThreads", 3);
+			key.Close();
 
 		}
 		#endregion
@@ -1473,9 +1478,13 @@ namespace FTP.NET
 		{
 			if(!this.InvokeRequired)
 			{
+				// A listing that fails keeps the cached one, so the pane and its rows stay usable.
+				object oldList = remoteDirs[lvRemote.Tag];
 				remoteDirs.Remove(lvRemote.Tag);
-				PopulateRemoteDirs(lvRemote.Tag.ToString());
-				PopulateList(lvRemote.Tag.ToString(), lvRemote);
+				if(PopulateRemoteDirs(lvRemote.Tag.ToString()))
+					PopulateList(lvRemote.Tag.ToString(), lvRemote);
+				else
+					remoteDirs[lvRemote.Tag] = oldList;
 			}
 			else
 			{
@@ -1497,8 +1506,9 @@ namespace FTP.NET
 			if(direction == FTPDirection.Down)
 			{
 				listViewItem.SubItems.Add(item.remotePath);
-				// A download always lands in the folder the local pane is showing.
-				item.localPath = lvLocal.Tag.ToString() + Path.DirectorySeparatorChar + item.name;		
+				// A download always lands in the folder the local pane is showing, the drive root
+				// included.
+				item.localPath = Path.Combine(lvLocal.Tag.ToString(), item.name);		
 				// If the name would resolve outside that folder (for example a name holding
 				// "..\"), the item goes to the failure list instead of the queue.
 				if(!IsInsideFolder(lvLocal.Tag.ToString(), item.localPath))
@@ -1555,7 +1565,7 @@ namespace FTP.NET
 			if(direction == FTPDirection.Down)
 			{
 				string parentPath = dirPath;
-				dirPath = dirPath + Path.DirectorySeparatorChar + dirItem.name;
+				dirPath = Path.Combine(dirPath, dirItem.name);
 				if(!IsInsideFolder(parentPath, dirPath))
 				{
 					AddFailure(dirItem.name, dirItem.remotePath);
@@ -2059,6 +2069,7 @@ namespace FTP.NET
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(sKey);
 
 			key.SetValue("MaxThreads", (int)this.nudThreads.Value);
+			key.Close();
 
 			// Repaints so the separator count follows the new value.
 			this.pnlTransferringItems.Invalidate();
@@ -2212,9 +2223,9 @@ namespace FTP.NET
 			// the slot count.
 			for(int i=1; i<(int)this.nudThreads.Value; i++)
 			{
-				e.Graphics.DrawLine(new Pen(Color.FromKnownColor(KnownColor.ControlDarkDark)), 
+				e.Graphics.DrawLine(SystemPens.ControlDarkDark, 
 					5, (i*PROGRESS_PANEL_HEIGHT)-2, 185, (i*PROGRESS_PANEL_HEIGHT)-2);
-				e.Graphics.DrawLine(new Pen(Color.FromKnownColor(KnownColor.ControlLightLight)), 
+				e.Graphics.DrawLine(SystemPens.ControlLightLight, 
 					5, (i*PROGRESS_PANEL_HEIGHT)-1, 185, (i*PROGRESS_PANEL_HEIGHT)-1);
 			}
 		}

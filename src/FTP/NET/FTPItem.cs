@@ -163,6 +163,10 @@ namespace FTP.NET
 			{
 				Command("QUIT");
 			}
+			catch(IOException)
+			{
+				// The server has closed the connection already, so there is nothing left to end.
+			}
 			finally
 			{
 				Close();

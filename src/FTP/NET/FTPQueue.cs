@@ -23,8 +23,10 @@ namespace FTP.NET
 
 		public FTPQueue(string host, string user, string password, FTPNET form)
 		{
-			this.queuedItems = new ArrayList();
-			this.transferringItems = new ArrayList();
+			// UpdateStatus runs on the transfer threads, so the lists and the thread count are
+			// changed there and on the form's thread at once.
+			this.queuedItems = ArrayList.Synchronized(new ArrayList());
+			this.transferringItems = ArrayList.Synchronized(new ArrayList());
 			this.host = host;
 			this.user = user;
 			this.password = password;
@@ -49,11 +51,11 @@ namespace FTP.NET
 			// status releases it.
 			while (queuedItems.Count > 0 && totalThreads < maxThreads)
 			{
+				FTPItem item = (FTPItem)queuedItems[0];
 				try
 				{
-					FTPItem item = (FTPItem)queuedItems[0];
 					queuedItems.RemoveAt(0);
-					totalThreads++;
+					System.Threading.Interlocked.Increment(ref totalThreads);
 					System.Diagnostics.Debug.WriteLine("Total threads = " + totalThreads);
 					item.delegateUpdateStatus = new UpdateStatus(this.UpdateStatus);
 					item.TransferType = FTPTransferType.BINARY;
@@ -75,7 +77,13 @@ namespace FTP.NET
 						item.PutRemoteFile();
 					}
 				}
-				catch (Exception){}
+				catch (Exception)
+				{
+					// A transfer that could not start gives its slot back and counts as a failed
+					// try, like a transfer that fails.
+					item.Retries++;
+					UpdateStatus(item, 0, FTPStatus.ERROR);
+				}
 			}
 		}
 
@@ -90,7 +98,7 @@ namespace FTP.NET
 						form.UpdateProgress(item.localPath, bytesTransferred, item.size, System.DateTime.Now - item.startTime);
 					break;
 				case FTPStatus.COMPLETE:
-					totalThreads--;
+					System.Threading.Interlocked.Decrement(ref totalThreads);
 					transferringItems.Remove(item);
 					if (item.direction == FTPDirection.Down)
 					{
@@ -104,7 +112,7 @@ namespace FTP.NET
 					}
 					break;
 				case FTPStatus.ERROR:
-					totalThreads--;
+					System.Threading.Interlocked.Decrement(ref totalThreads);
 					transferringItems.Remove(item);
 					if (item.direction == FTPDirection.Down)
 						form.RemoveProgressBar(item.remotePath);
