@@ -1163,10 +1163,6 @@ namespace CourseWare
 			{
 				addVideoBtn.Enabled=false;
 			}
-			if(numOfVideo==9)
-			{
-				addVideoBtn.Enabled=false;
-			}
 		}
 		private void mainPlatForm1_AddVieoEvent(object sender, System.EventArgs e)
 		{

@@ -22,7 +22,7 @@ namespace Microsoft.Office.Interop.Word
 
 	public enum WdUnits { wdLine = 5, wdStory = 6, wdCell = 12 }
 
-	public enum WdGoToItem { wdGoToTable = 2 }
+	public enum WdGoToItem { wdGoToBookmark = -1, wdGoToTable = 2 }
 
 	public enum WdGoToDirection { wdGoToFirst = 1 }
 

@@ -13,7 +13,7 @@ namespace CourseWare.OfficeProcess
 {
     public class WordProcess
     {
-        private const string strFileName = "F:\\";
+        private const string strSavePath = "F:\\";
         private const string PostfixForWord = ".doc";
         private const string PostfixForHtml = ".Html";
         private Word.ApplicationClass oWordApplic;
@@ -200,10 +200,8 @@ namespace CourseWare.OfficeProcess
         /// <returns></returns>
         public bool SaveAs()
         {
-            Object oMissing = Missing.Value;
             // A cancelled dialog yields "", so SaveAs returns false and nothing is written.
-            Object oSaveFileName = SaveFileName("doc", "doc文件 (*.doc)|*.doc");
-            return SaveAs(Convert.ToString(oSaveFileName));
+            return SaveAs(SaveFileName("doc", "doc文件 (*.doc)|*.doc"));
         }
         /// <summary>
         /// 对当前Word内容保存（指定文件名称）
@@ -245,7 +243,7 @@ namespace CourseWare.OfficeProcess
         {
             // This uses the same timestamp scheme with dashes and the .Html extension. Calls
             // within one second share a name.
-            string strSaveFileName = strFileName + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + PostfixForHtml;
+            string strSaveFileName = strSavePath + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + PostfixForHtml;
             return (WordToHtml(strFileNameForWord, strSaveFileName));
 
         }
@@ -269,14 +267,12 @@ namespace CourseWare.OfficeProcess
             {
                 try
                 {
-                    Type objWordType = this.oWordApplic.GetType();
-                    Type objDocsType = this.oWordApplic.Documents.GetType();
                     Type objDocType = oDoc.GetType();
                     object destfilename = strSaveFileName;
                     // SaveAs is called late-bound with only the file name and format. The
                     // remaining optional arguments are left to Word, and wdFormatHTML makes it
                     // write a web page.
-                    objDocType.InvokeMember("SaveAs", System.Reflection.BindingFlags.InvokeMethod, null, oDoc, new Object[] { (object)destfilename, Word.WdSaveFormat.wdFormatHTML });
+                    objDocType.InvokeMember("SaveAs", System.Reflection.BindingFlags.InvokeMethod, null, oDoc, new Object[] { destfilename, Word.WdSaveFormat.wdFormatHTML });
                     blnWordToHtml = true;
                 }
                 catch (Exception e)
@@ -327,7 +323,7 @@ namespace CourseWare.OfficeProcess
         {
             // The name is the fixed folder plus a timestamp down to the second, for example
             // "...20xx..14..09.doc". Two calls within the same second produce the same name.
-            string strSaveFileName = strFileName + DateTime.Now.ToString("yyyyMMddHHmmss") + PostfixForWord;
+            string strSaveFileName = strSavePath + DateTime.Now.ToString("yyyyMMddHHmmss") + PostfixForWord;
             return InsertTextBySelection(strText, strSaveFileName);
         }
         /// <summary>
@@ -617,8 +613,8 @@ namespace CourseWare.OfficeProcess
         public void GotoBookMark(string strBookMarkName)
         {
             Object oMissing = Missing.Value;
-            // -1 is wdGoToBookmark, so `which` is looked up as a bookmark name.
-            Object what = -1;
+            // `which` is looked up as a bookmark name.
+            Object what = Word.WdGoToItem.wdGoToBookmark;
             Object which = strBookMarkName;
             oWordApplic.Selection.GoTo(ref what, ref oMissing, ref oMissing, ref which);
         }

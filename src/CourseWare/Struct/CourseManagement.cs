@@ -93,12 +93,12 @@ namespace CourseWare.Struct {
 				}
 				//开始拷贝资源文件目录下的htm到新课件目录
 				htmFiles = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "HtmFiles" + Path.DirectorySeparatorChar + "layout_source");
-				string destDirPath1 = courseDirectory + Path.DirectorySeparatorChar + "layout_source";
-				if (!Directory.Exists(destDirPath1)) {
-					Directory.CreateDirectory(destDirPath1);
+				string layoutSourcePath = courseDirectory + Path.DirectorySeparatorChar + "layout_source";
+				if (!Directory.Exists(layoutSourcePath)) {
+					Directory.CreateDirectory(layoutSourcePath);
 				}
 				foreach (string htmFile in htmFiles) {
-					string destFile = destDirPath1 + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
+					string destFile = layoutSourcePath + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
 					try {
 						File.Copy(htmFile, destFile, true);
 					} catch (Exception ex) {
@@ -110,13 +110,12 @@ namespace CourseWare.Struct {
 				//开始拷贝资源文件目录下的子目录到新课件目录
 				htmFiles = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "HtmFiles" + Path.DirectorySeparatorChar + "layout_source" + Path.DirectorySeparatorChar + "treeimg");
 				// Builds courseDirectory\layout_source\treeimg with the platform separator.
-				object[] objParam3 = { courseDirectory, System.IO.Path.DirectorySeparatorChar, "layout_source", System.IO.Path.DirectorySeparatorChar, "treeimg" };
-				string destDirPath3 = string.Concat(objParam3);
-				if (!Directory.Exists(destDirPath3)) {
-					Directory.CreateDirectory(destDirPath3);
+				string treeImgPath = courseDirectory + Path.DirectorySeparatorChar + "layout_source" + Path.DirectorySeparatorChar + "treeimg";
+				if (!Directory.Exists(treeImgPath)) {
+					Directory.CreateDirectory(treeImgPath);
 				}
 				foreach (string htmFile in htmFiles) {
-					string destFile = destDirPath3 + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
+					string destFile = treeImgPath + htmFile.Substring(htmFile.LastIndexOf(Path.DirectorySeparatorChar));
 					try {
 						File.Copy(htmFile, destFile, true);
 					} catch (Exception ex) {
