@@ -745,8 +745,8 @@ namespace FTP.NET
 
 			// Keeps showing the connection dialog until a connection succeeds or the user cancels.
 			// A failed attempt leaves the entered values in the fields for the next try.
-			bool done = true;
-			while(done)
+			bool retry = true;
+			while(retry)
 			{		
 				if(prop.ShowDialog() == DialogResult.OK)
 				{
@@ -768,12 +768,12 @@ namespace FTP.NET
 					remotePath = "";			
 				
 					if(ConnectToServer())
-						done = false;
+						retry = false;
 					else
-						done = true;
+						retry = true;
 				}
 				else
-					done = false;
+					retry = false;
 			}
 			
 			// Whatever the connection outcome, the local pane is reset to the drive root and
@@ -962,7 +962,7 @@ namespace FTP.NET
 			string tempVal;
 			int x;
 			int i;
-			string currentWindowsDir;
+			string currentDir;
 
 			for(int j=0; j<items.Length; j++)
 			{
@@ -1070,9 +1070,9 @@ namespace FTP.NET
 							// working directory is unchanged.
 							try
 							{
-								currentWindowsDir = ftp.Pwd();
+								currentDir = ftp.Pwd();
 								ftp.Chdir(item.remotePath);
-								ftp.Chdir(currentWindowsDir);
+								ftp.Chdir(currentDir);
 							}
 							catch(Exception)
 							{
@@ -1382,8 +1382,8 @@ namespace FTP.NET
 						{
 							// Remaining KB divided by KB/s gives seconds. For example, 10240 KB
 							// left at 100 kb/s is 102 s, shown as 00:01:42.
-							long minutes = ((FileSize - BytesTransferred) / 1024) / kbpsec;
-							TimeSpan ts = TimeSpan.FromSeconds(minutes);
+							long seconds = ((FileSize - BytesTransferred) / 1024) / kbpsec;
+							TimeSpan ts = TimeSpan.FromSeconds(seconds);
 							l.Text = kbpsec.ToString() + " kb/s, " + 
 								ts.Hours.ToString("D2") + ":" + 
 								ts.Minutes.ToString("D2") + ":" + 
@@ -1628,10 +1628,7 @@ namespace FTP.NET
 					{
 						if(ftpItem.name != "..")
 						{						
-							if(direction == FTPDirection.Down)
-								AddDirectoryToQueue(ftpItem, direction, dirPath);
-							else
-								AddDirectoryToQueue(ftpItem, direction, dirPath);
+							AddDirectoryToQueue(ftpItem, direction, dirPath);
 						}
 					}
 					else
@@ -2281,11 +2278,11 @@ namespace FTP.NET
 		#region ChangeRemoteDir
 		private void ChangeRemoteDir()
 		{
-			bool done = true;
+			bool retry = true;
 			FTPDirProps prop = new FTPDirProps();
 			string pathtxt = "";
 
-			while(done)
+			while(retry)
 			{
 				if(prop.ShowDialog(this) == DialogResult.OK)
 				{				
@@ -2307,18 +2304,18 @@ namespace FTP.NET
 						ftp.Chdir(pathtxt);
 						// The pane lists the folder the server reports, e.g. "/" for "/" or "/pub/..".
 						pathtxt = ftp.Pwd();
-						done = false;
+						retry = false;
 					}
 					catch(Exception)
 					{
 						pathtxt = "";
 						if(MessageBox.Show(this, "Invalid directory. Please check your\ndirectory name and try again.", 
 							"Invalid directory", MessageBoxButtons.OKCancel, MessageBoxIcon.Error)==DialogResult.Cancel)
-							done = false;
+							retry = false;
 					}
 				}
 				else
-					done = false;
+					retry = false;
 			}
 
 			// pathtxt is left set only by a path the server accepted.
